@@ -15,7 +15,7 @@ namespace BackupAgent.Logging.Encoding
             ranges = new List<CharRange>();
             ranges.Add(new CharRange(0x0, 0x8));
             ranges.Add(new CharRange(0x0B, 0x0C));
-            ranges.Add(new CharRange(0x0E, 0x19));
+            ranges.Add(new CharRange(0x0E, 0x1F));
             ranges.Add(new CharRange(0x7F, 0x84));
             ranges.Add(new CharRange(0x86, 0x9F));
             ranges.Add(new CharRange(0xFDD0, 0xFDEF));
