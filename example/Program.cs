@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BackupAgent.Known.Objects;
-using BackupAgent.Logging;
 
 namespace BackupAgent.Logging.Example
 {
