@@ -84,17 +84,19 @@ namespace BackupAgent.Logging
         {
             try
             {
-                EventLog eventLog = new EventLog();
-                eventLog.Source = EventLogWriter.SourceName;
+                using (EventLog eventLog = new EventLog())
+                {
+                    eventLog.Source = EventLogWriter.SourceName;
 
-                if (MapLogResultToEventLogEntryType.ContainsKey(result))
-                {
-                    eventLog.WriteEntry(message, MapLogResultToEventLogEntryType[result], eventId);
-                }
-                else
-                {
-                    eventLog.WriteEntry(string.Format("There is no EventLogEntryType mapping for the LogResult: {0}", result),
-                                        EventLogEntryType.Warning, UnknownFailCode);
+                    if (MapLogResultToEventLogEntryType.ContainsKey(result))
+                    {
+                        eventLog.WriteEntry(message, MapLogResultToEventLogEntryType[result], eventId);
+                    }
+                    else
+                    {
+                        eventLog.WriteEntry(string.Format("There is no EventLogEntryType mapping for the LogResult: {0}", result),
+                                            EventLogEntryType.Warning, UnknownFailCode);
+                    }
                 }
             }
             catch { }// Suppress the exceptions. EventLogWriter is not responsible for the exceptions happening during the writing the log entries.
@@ -193,9 +195,11 @@ namespace BackupAgent.Logging
         {
             try
             {
-                EventLog eventLog = new EventLog();
-                eventLog.Source = EventLogWriter.SourceName;
-                eventLog.WriteEntry(message, EventLogEntryType.Error);
+                using (EventLog eventLog = new EventLog())
+                {
+                    eventLog.Source = EventLogWriter.SourceName;
+                    eventLog.WriteEntry(message, EventLogEntryType.Error);
+                }
             }
             catch { }// Suppress the exceptions. EventLogWriter is not responsible for the exceptions happening during the writing the log entries.
         }

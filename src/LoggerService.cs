@@ -148,16 +148,20 @@ namespace BackupAgent.Logging
                 "Thread name: " + Thread.CurrentThread.Name
            );
             List<LogShortInfo> results = new List<LogShortInfo>();
-            // Scans from newest to oldest and then reverses, so results come back oldest first.
-            for (int i = Items.Count - 1; i >= 0; i--)
+            // Scans from newest to oldest and then reverses, so results come back oldest first;
+            // the lock keeps AddEvent from trimming the list during the scan.
+            lock (Items)
             {
-                LogEvent logEvent =  Items[i];
-                if (logEvent.EventDate >= date)
+                for (int i = Items.Count - 1; i >= 0; i--)
                 {
-                    results.Add(new LogShortInfo(
-                                    Logging.Encoding.XmlEncoder.Encode(logEvent.MessageForServer),
-                                    logEvent.EventDate)
-                               );
+                    LogEvent logEvent =  Items[i];
+                    if (logEvent.EventDate >= date)
+                    {
+                        results.Add(new LogShortInfo(
+                                        Logging.Encoding.XmlEncoder.Encode(logEvent.MessageForServer),
+                                        logEvent.EventDate)
+                                   );
+                    }
                 }
             }
             results.Reverse();
@@ -230,12 +234,15 @@ namespace BackupAgent.Logging
         /// </summary>
         public void RemoveLog(LogEvent log)
         {
-            foreach (LogEvent item in Items)
+            lock (Items)
             {
-                if (item.EventDate == log.EventDate && item.Severity == log.Severity && item.Message == log.Message)
+                foreach (LogEvent item in Items)
                 {
-                    Items.Remove(item);
-                    break;
+                    if (item.EventDate == log.EventDate && item.Severity == log.Severity && item.Message == log.Message)
+                    {
+                        Items.Remove(item);
+                        break;
+                    }
                 }
             }
         }
