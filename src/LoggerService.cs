@@ -257,7 +257,7 @@ namespace BackupAgent.Logging
             );
             lock (Items)
             {
-                saver.Save(Items, FilePathProvider.LogsFilePath); ;
+                saver.Save(Items, FilePathProvider.LogsFilePath);
             }
         }
 
